@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class LRButtons : MonoBehaviour {
+
+	public void lButtonPressed()
+	{
+	}
+
+	public void rButtonPressed()
+	{
+	}
+}

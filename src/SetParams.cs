@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class SetParams : MonoBehaviour {
+  public bool needChangeColor;
+  public bool lastTutorialSet;
+  public float setDepth = 1;
+}
