@@ -1,0 +1,3 @@
+public class NOOSIAPProduct {
+  public string productId;
+}
