@@ -422,6 +422,7 @@ public class MainControllerScript : MonoBehaviour
         GameColorSwapper.Instance.Reset();
 
         mainMenu.SetActive(true);
+        SetUnitAvatar();
 
         InitThirdPartyPlugins();
 
@@ -507,6 +508,12 @@ public class MainControllerScript : MonoBehaviour
 
     private void InitThirdPartyPlugins()
     {
+        GooglePlayConnection.ActionConnectionResultReceived += ActionConnectionResultReceived;
+        SA_Singleton<GooglePlayConnection>.Instance.Connect();
+
+        Prime31.AdMobManager.rewardBasedAdReceivedEvent += rewardBasedAdReceivedEvent;
+        Prime31.AdMobManager.rewardBasedAdFailedEvent += rewardBasedAdFailedEvent;
+        Prime31.AdMobManager.rewardBasedAdRewardedUserEvent += rewardBasedAdRewardedUserEvent;
     }
 
     void ActionConnectionResultReceived(GooglePlayConnectionResult result)
@@ -662,6 +669,7 @@ public class MainControllerScript : MonoBehaviour
         ELNETRODefaults.setObjectForKey("currentModel", currentPlayerUnitNum);
         ELNETRODefaults.synchronize();
         mainMenu.SetActive(true);
+        SetUnitAvatar();
         selectMenu.SetActive(false);
     }
 
@@ -684,6 +692,7 @@ public class MainControllerScript : MonoBehaviour
         giftMenu.SetActive(false);
         rollMenu.SetActive(false);
         mainMenu.SetActive(true);
+        SetUnitAvatar();
 
         GameColorSwapper.Instance.Reset();
 

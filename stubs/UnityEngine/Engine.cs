@@ -58,9 +58,9 @@ namespace UnityEngine
         {
             frame++;
             Time.Advance(FrameTime);
-            List<Behaviour> live = Live().ToList();
-            foreach (Behaviour b in live.Where(b => !b.started)) { b.started = true; Send(b, "Start"); }
-            foreach (Behaviour b in live) if (Running(b)) Send(b, "Update");
+            List<Behaviour> running = Live().ToList();
+            foreach (Behaviour b in running.Where(b => !b.started)) { b.started = true; Send(b, "Start"); }
+            foreach (Behaviour b in running) if (Running(b)) Send(b, "Update");
             Triggers();
             foreach (Coroutine c in coroutines.ToList())
                 if (coroutines.Contains(c) && frame >= c.readyFrame && Time.timeAsDouble >= c.resumeTime) c.Resume();
@@ -126,7 +126,7 @@ namespace UnityEngine
         {
             if (!(c is Behaviour b) || b.destroyed) return;
             if (!b.awoken) { b.awoken = true; Send(b, "Awake"); }
-            if (b.enabled && b.gameObject.activeInHierarchy) Send(b, "OnEnable");
+            if (b.enabled && !b.live && b.gameObject.activeInHierarchy) { b.live = true; Send(b, "OnEnable"); }
         }
 
         internal static void ActivateTree(GameObject go)
@@ -140,7 +140,7 @@ namespace UnityEngine
             foreach (Behaviour b in go.components.OfType<Behaviour>())
             {
                 coroutines.RemoveAll(c => c.owner == b);
-                if (b.awoken && b.enabled) Send(b, "OnDisable");
+                if (b.live) { b.live = false; Send(b, "OnDisable"); }
             }
             foreach (Transform t in go.transform.children) if (t.gameObject.activeSelf) DeactivateTree(t.gameObject);
         }

@@ -52,6 +52,7 @@ namespace UnityEngine
         internal bool InScene { get { Transform t = transform; while (t.parent != null) t = t.parent; return !t.gameObject.asset && !destroyed; } }
 
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
+        public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
 
         public T GetComponentInParent<T>()
         {
@@ -105,7 +106,7 @@ namespace UnityEngine
             {
                 Component cc = (Component)memberwiseClone.Invoke(c, null);
                 cc.gameObject = copy;
-                if (cc is Behaviour b) b.awoken = b.started = false;
+                if (cc is Behaviour b) b.awoken = b.started = b.live = false;
                 copy.components.Add(cc);
                 map[c] = cc;
             }
@@ -130,7 +131,7 @@ namespace UnityEngine
     public class Behaviour : Component
     {
         bool _enabled = true;
-        internal bool awoken, started;
+        internal bool awoken, started, live;
 
         public bool enabled
         {
@@ -139,7 +140,8 @@ namespace UnityEngine
             {
                 if (_enabled == value) return;
                 _enabled = value;
-                if (awoken && gameObject.activeInHierarchy && gameObject.InScene) Engine.Send(this, value ? "OnEnable" : "OnDisable");
+                if (value && awoken && gameObject.activeInHierarchy && gameObject.InScene) Engine.Activate(this);
+                if (!value && live) { live = false; Engine.Send(this, "OnDisable"); }
             }
         }
     }
