@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using TMPro;
 using UnityEngine;
@@ -29,5 +31,23 @@ static class TestGame
     public static string Label(GameObject holder)
     {
         return holder.transform.GetChild(holder.transform.childCount - 1).Find("Label").GetComponent<TextMeshPro>().text;
+    }
+
+    /// <summary>Runs frames until done() holds, for at most the given game seconds.</summary>
+    public static bool RunUntil(Func<bool> done, float seconds)
+    {
+        for (float t = 0; t < seconds && !done(); t += Engine.FrameTime) Engine.Step();
+        return done();
+    }
+
+    public static BoxScript Unit { get { return Engine.All(true).Select(g => g.GetComponent<BoxScript>()).FirstOrDefault(b => b != null); } }
+
+    /// <summary>Taps play and runs until the unit's controls are joined.</summary>
+    public static BoxScript Play()
+    {
+        Player.Tap("PlayButton");
+        RunUntil(() => Unit != null, 3);
+        Engine.Run(Unit.GetComponent<MainUnitController>().mainUnitEmergingTime + 0.1f);
+        return Unit;
     }
 }

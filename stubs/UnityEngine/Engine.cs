@@ -32,7 +32,6 @@ namespace UnityEngine
             invokes.Clear();
             touching.Clear();
             loaded = false;
-            frame = 0;
             Time.Reset();
             Camera.main = null;
         }
@@ -245,6 +244,7 @@ namespace UnityEngine
         public static float timeScale = 1f;
         public static float deltaTime { get; private set; }
         public static float fixedDeltaTime = 0.02f;
+        public static int frameCount { get { return Engine.frame; } }
         public static float timeSinceLevelLoad { get { return (float)time; } }
         public static double timeAsDouble { get { return time; } }
         internal static void Reset() { time = 0; timeScale = 1f; deltaTime = 0; }
