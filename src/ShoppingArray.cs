@@ -40,7 +40,7 @@ public class ShoppingArray
                 
                 item = new Hashtable
                 {
-                    { "needToBuy", false },
+                    { "needToBuy", true },
                     { "productId", ELNETROPurchases.Instance.purchaseArr[i] },
                     { "price", ELNETROPurchases.Instance.priceArr[i] }
                 };

@@ -50,4 +50,11 @@ static class TestGame
         Engine.Run(Unit.GetComponent<MainUnitController>().mainUnitEmergingTime + 0.1f);
         return Unit;
     }
+
+    /// <summary>Plays a run in the middle lane until the fail menu shows.</summary>
+    public static void PlayUntilGameOver(MainControllerScript game)
+    {
+        Play();
+        RunUntil(() => game.failMenu.activeSelf, 30);
+    }
 }
