@@ -158,7 +158,11 @@ public class ELNETROPurchases {
     if( resultHandler != null ) {
       _restoreCompletionAction = resultHandler;
     }
-    _restoreCompletionAction (true, null);
+
+    #if UNITY_ANDROID && !UNITY_EDITOR
+    Prime31.GoogleIAB.queryInventory( (string[])purchaseArr.ToArray (typeof(string)) );
+
+    #endif
   }
 
   #region Android IAP Event Handlers
@@ -208,6 +212,9 @@ public class ELNETROPurchases {
     }
     if(_getProductCompletionAction != null)
       _getProductCompletionAction( true, resultProdact );
+
+    if(_restoreCompletionAction != null)
+      _restoreCompletionAction( true, new ArrayList(boughtProductDict.Keys) );
   }
 
   void queryInventoryFailedEvent( string error ) {
