@@ -75,6 +75,7 @@ public static class Player
                 lines.Add(string.Format("  set {0} at z={1:0.0}:{2}", set.transform.Find("NumberOfSet").GetComponent<TextMeshPro>().text, set.transform.position.z - z,
                     string.Concat(Children(set).Where(c => c != set && c.activeSelf && c.GetComponent<BoxCollider>() != null).Select(c => string.Format(" {0} x={1:0.#} z={2:0.#}", char.IsDigit(c.name[0]) ? "block" : "coin", c.transform.position.x, c.transform.position.z - z)))));
         }
+        if (lines.Count == 0) lines.Add("(no menu shows)");
         return string.Join(Environment.NewLine, lines);
     }
 

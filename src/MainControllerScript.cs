@@ -504,6 +504,7 @@ public class MainControllerScript : MonoBehaviour
     public void ShowRewarAds()
     {
         TouchEventSystem.Instance.Enabled = false;
+        Prime31.AdMob.requestRewardBasedAd(androidInterstitialUnitId);
     }
 
     private void InitThirdPartyPlugins()

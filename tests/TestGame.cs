@@ -57,4 +57,15 @@ static class TestGame
         Play();
         RunUntil(() => game.failMenu.activeSelf, 30);
     }
+
+    /// <summary>What the game and the stand-ins log while the action runs.</summary>
+    public static string Logged(Action action)
+    {
+        TextWriter console = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try { action(); }
+        finally { Console.SetOut(console); }
+        return log.ToString();
+    }
 }

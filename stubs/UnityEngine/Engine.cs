@@ -14,6 +14,7 @@ namespace UnityEngine
     public static class Engine
     {
         internal static List<GameObject> roots = new List<GameObject>();
+        static List<GameObject> assets = new List<GameObject>();
         internal static List<Object> destroyQueue = new List<Object>();
         internal static List<Coroutine> coroutines = new List<Coroutine>();
         static List<(MonoBehaviour owner, string method, double time)> invokes = new List<(MonoBehaviour, string, double)>();
@@ -27,6 +28,7 @@ namespace UnityEngine
         public static void NewScene()
         {
             roots = new List<GameObject>();
+            assets = new List<GameObject>();
             destroyQueue.Clear();
             coroutines.Clear();
             invokes.Clear();
@@ -40,6 +42,7 @@ namespace UnityEngine
         public static GameObject MakeAsset(GameObject go)
         {
             roots.Remove(go);
+            assets.Add(go);
             go.asset = true;
             return go;
         }
@@ -95,7 +98,8 @@ namespace UnityEngine
             }
         }
 
-        public static GameObject Find(string name) { return All(false).FirstOrDefault(g => g.name == name); }
+        /// <summary>The first object of that name in the scene, else among the prefabs.</summary>
+        public static GameObject Find(string name) { return All(false).Concat(assets).FirstOrDefault(g => g.name == name); }
 
         static IEnumerable<Behaviour> Live() { return All(true).SelectMany(g => g.components.OfType<Behaviour>()).Where(b => b.enabled); }
         static bool Running(Behaviour b) { return !b.destroyed && b.enabled && b.gameObject.activeInHierarchy; }
