@@ -73,24 +73,17 @@ public static class Player
             lines.Add(string.Format("Road: unit at x={0:0.#}", unit.transform.position.x));
             foreach (GameObject set in Engine.All(true).Where(g => g.GetComponent<SetMovementScript>() != null && g.transform.position.z > z - 1 && g.transform.position.z < z + 15).OrderBy(g => g.transform.position.z))
                 lines.Add(string.Format("  set {0} at z={1:0.0}:{2}", set.transform.Find("NumberOfSet").GetComponent<TextMeshPro>().text, set.transform.position.z - z,
-                    string.Concat(Children(set).Where(c => c != set && c.activeSelf && c.GetComponent<BoxCollider>() != null).Select(c => string.Format(" {0} x={1:0.#} z={2:0.#}", char.IsDigit(c.name[0]) ? "block" : "coin", c.transform.position.x, c.transform.position.z - z)))));
+                    string.Concat(Engine.Tree(set).Where(c => c != set && c.activeSelf && c.GetComponent<BoxCollider>() != null).Select(c => string.Format(" {0} x={1:0.#} z={2:0.#}", char.IsDigit(c.name[0]) ? "block" : "coin", c.transform.position.x, c.transform.position.z - z)))));
         }
         if (lines.Count == 0) lines.Add("(no menu shows)");
         return string.Join(Environment.NewLine, lines);
     }
 
-    static IEnumerable<GameObject> Children(GameObject go)
-    {
-        yield return go;
-        for (int i = 0; i < go.transform.childCount; i++)
-            foreach (GameObject c in Children(go.transform.GetChild(i).gameObject)) yield return c;
-    }
-
     static IEnumerable<string> Shown(GameObject menu)
     {
-        foreach (GameObject go in Children(menu).Where(g => g.activeInHierarchy))
+        foreach (GameObject go in Engine.Tree(menu).Where(g => g.activeInHierarchy))
         {
-            if (go.GetComponent<OnTouchScript>() != null && go.GetComponent<OnTouchScript>().OnMouseDown != null && !go.name.EndsWith("Half")) yield return "[" + go.name + "]";
+            if (go.GetComponent<OnTouchScript>() != null && !go.name.EndsWith("Half")) yield return "[" + go.name + "]";
             TextMeshPro text = go.GetComponent<TextMeshPro>();
             if (text != null && text.text != "") yield return go.name + "=\"" + text.text + "\"";
         }

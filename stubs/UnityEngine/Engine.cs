@@ -86,6 +86,7 @@ namespace UnityEngine
             foreach (Behaviour b in Live().ToList()) Send(b, "OnApplicationFocus", focus);
         }
 
+        /// <summary>The scene's objects, or only those active in the hierarchy.</summary>
         public static IEnumerable<GameObject> All(bool activeOnly)
         {
             Stack<GameObject> stack = new Stack<GameObject>(roots.AsEnumerable().Reverse());
@@ -177,21 +178,22 @@ namespace UnityEngine
                 {
                     if (go.activeInHierarchy) DeactivateTree(go);
                     if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform); else roots.Remove(go);
-                    foreach (GameObject g in All(go)) { g.destroyed = true; g.components.ForEach(c => c.destroyed = true); }
+                    foreach (GameObject g in Tree(go)) { g.destroyed = true; g.components.ForEach(c => c.destroyed = true); }
                 }
             }
         }
 
-        static IEnumerable<GameObject> All(GameObject go)
+        /// <summary>The object and all below it.</summary>
+        public static IEnumerable<GameObject> Tree(GameObject go)
         {
             yield return go;
-            foreach (Transform t in go.transform.children) foreach (GameObject g in All(t.gameObject)) yield return g;
+            foreach (Transform t in go.transform.children) foreach (GameObject g in Tree(t.gameObject)) yield return g;
         }
 
         // OnTriggerEnter(other) goes to an object's behaviours when its box collider starts to overlap another.
         static void Triggers()
         {
-            List<Collider> colliders = All(true).Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled).ToList();
+            List<Collider> colliders = All(true).SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled).ToList();
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
             foreach (Collider h in colliders.Where(c => c.gameObject.components.Any(Handles)))
                 foreach (Collider o in colliders)
@@ -334,7 +336,7 @@ namespace UnityEngine
         // Casts along +z (the camera's straight view) against the active box colliders, nearest first.
         public static RaycastHit[] RaycastAll(Ray ray)
         {
-            return Engine.All(true).Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<BoxCollider>())
+            return Engine.All(true).SelectMany(g => g.components.OfType<BoxCollider>())
                 .Where(b => b.enabled && b.Min.x <= ray.origin.x && ray.origin.x <= b.Max.x && b.Min.y <= ray.origin.y && ray.origin.y <= b.Max.y && b.Max.z >= ray.origin.z)
                 .Select(b => new RaycastHit { collider = b, distance = b.Min.z - ray.origin.z }).OrderBy(h => h.distance).ToArray();
         }
