@@ -114,16 +114,21 @@ namespace UnityEngine
         /// <summary>Calls a message method (public or not) if the behaviour has it.</summary>
         public static object Send(Object target, string method, params object[] args)
         {
-            Type type = target.GetType();
+            MethodInfo m = Method(target.GetType(), method, args.Length);
+            try { return m == null ? null : m.Invoke(target, args); }
+            catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
+        }
+
+        static MethodInfo Method(Type type, string method, int argCount)
+        {
             if (!methods.TryGetValue((type, method), out MethodInfo m))
             {
                 for (Type t = type; m == null && t != null; t = t.BaseType)
                     m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                         .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
+                         .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == argCount);
                 methods[(type, method)] = m;
             }
-            try { return m == null ? null : m.Invoke(target, args); }
-            catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
+            return m;
         }
 
         internal static void Activate(Component c)
@@ -209,7 +214,7 @@ namespace UnityEngine
 
         static bool Handles(Component c)
         {
-            return c is Behaviour && c.GetType().GetMethod("OnTriggerEnter", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null;
+            return c is Behaviour && Method(c.GetType(), "OnTriggerEnter", 1) != null;
         }
     }
 
