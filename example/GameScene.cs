@@ -48,13 +48,11 @@ public static class GameScene
         return box;
     }
 
-    static GameObject Button(string name, GameObject parent, float x, float y, UnityAction onTap, int group = 1, float z = 0)
+    static GameObject Button(string name, GameObject parent, float x, float y, UnityAction onTap)
     {
-        GameObject go = Obj(name, parent, x, y, z);
+        GameObject go = Obj(name, parent, x, y);
         Box(go, 1.8f, 0.9f, 0.2f);
-        OnTouchScript touch = go.AddComponent<OnTouchScript>();
-        touch.group = group;
-        touch.OnMouseDown.AddListener(onTap);
+        go.AddComponent<OnTouchScript>().OnMouseDown.AddListener(onTap);
         return go;
     }
 
@@ -349,10 +347,12 @@ public static class GameScene
             model.AddComponent<CellMagnifier>();
         }
         float edge = scroll.cellWidth * ModelCount / 2;
-        Obj("CheckLeft", carousel, -edge - scroll.cellWidth / 2).AddComponent<Check>().colliderSideType = CHECK_SIDE_TYPE.CST_LEFT;
-        Obj("CheckRight", carousel, edge - scroll.cellWidth / 4).AddComponent<Check>().colliderSideType = CHECK_SIDE_TYPE.CST_RIGHT;
-        Box(Engine.Find("CheckLeft"), 0.1f, 0.1f, 0.1f);
-        Box(Engine.Find("CheckRight"), 0.1f, 0.1f, 0.1f);
+        GameObject left = Obj("CheckLeft", carousel, -edge - scroll.cellWidth / 2);
+        GameObject right = Obj("CheckRight", carousel, edge - scroll.cellWidth / 4);
+        Box(left, 0.1f, 0.1f, 0.1f);
+        Box(right, 0.1f, 0.1f, 0.1f);
+        left.AddComponent<Check>().colliderSideType = CHECK_SIDE_TYPE.CST_LEFT;
+        right.AddComponent<Check>().colliderSideType = CHECK_SIDE_TYPE.CST_RIGHT;
         scroll.modelNameText = Text("ModelName", menu, 0, 3);
         scroll.modelPriceText = Text("ModelPrice", menu, 0, 2.2f);
         scroll.backButton = Button("BackButton", menu, 0, -3, game.FromSelectedMenu);

@@ -23,8 +23,8 @@ public class ModeAndMenuTests
 
         BoxScript unit = TestGame.Play();
         Assert.Equal("DoubleUnit0(Clone)", unit.name);
-        Assert.True(TestGame.RunUntil(() => Engine.All(true).Any(g => g.transform.Find("NumberOfSet")?.GetComponent<TextMeshPro>().text == "1"), 5));
-        GameObject first = Engine.All(true).First(g => g.transform.Find("NumberOfSet")?.GetComponent<TextMeshPro>().text == "1");
+        Assert.True(TestGame.RunUntil(() => TestGame.SetNumbered(1) != null, 5));
+        GameObject first = TestGame.SetNumbered(1);
         Assert.Equal(1, first.transform.Find("01").localPosition.x);
         Assert.True(first.transform.Find("Coin1").gameObject.activeSelf && !first.transform.Find("02").gameObject.activeSelf);
     }

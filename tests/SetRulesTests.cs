@@ -28,7 +28,7 @@ public class SetRulesTests
         {
             Engine.Step();
             if (TestGame.Unit != null) TestGame.Unit.GetComponent<BoxCollider>().enabled = false;
-            GameObject set = Engine.All(true).FirstOrDefault(g => g.transform.Find("NumberOfSet")?.GetComponent<TextMeshPro>().text == (order.Count + 1).ToString());
+            GameObject set = TestGame.SetNumbered(order.Count + 1);
             if (set == null) continue;
             order.Add(templates[Layout(set, false)]);
             float depth = set.GetComponent<SetParams>().setDepth;
@@ -70,7 +70,7 @@ public class SetRulesTests
         Material back = (Material)typeof(GameColorSwapper).GetField("mainBackMat", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(GameColorSwapper.Instance);
 
         // The second tutorial set has a block in the middle lane, the third one on the left.
-        Assert.True(TestGame.RunUntil(() => Engine.All(true).Any(g => g.transform.Find("NumberOfSet")?.GetComponent<TextMeshPro>().text == "1" && g.transform.position.z < -2.5f), 10));
+        Assert.True(TestGame.RunUntil(() => TestGame.SetNumbered(1)?.transform.position.z < -2.5f, 10));
         Player.Key(KeyCode.RightArrow);
         Assert.True(TestGame.RunUntil(() => !game.NeedSingleTutorial, 10));
         Assert.False(game.isGameOver);

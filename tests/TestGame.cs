@@ -42,6 +42,12 @@ static class TestGame
 
     public static BoxScript Unit { get { return Engine.All(true).Select(g => g.GetComponent<BoxScript>()).FirstOrDefault(b => b != null); } }
 
+    /// <summary>The recycled set that shows this number, if any.</summary>
+    public static GameObject SetNumbered(int number)
+    {
+        return Engine.All(true).FirstOrDefault(g => g.transform.Find("NumberOfSet")?.GetComponent<TextMeshPro>().text == number.ToString());
+    }
+
     /// <summary>Taps play and runs until the unit's controls are joined.</summary>
     public static BoxScript Play()
     {
