@@ -1020,8 +1020,8 @@ public class MainControllerScript : MonoBehaviour
             // in a row. With group 1 and member 3 it is 1024 + 3 = 1027.
             int id = (512 << (short)_currentSetsNum) + currSetPos;
 
-            // Loops forever if a random group has only one member and it was picked last time.
-            while (setId == id)
+            // A group of one member repeats it.
+            while (setId == id && SetParams.setsArray.Length > 1)
             {
                 currSetPos = UnityEngine.Random.Range(0, SetParams.setsArray.Length);
                 id = (512 << (short)_currentSetsNum) + currSetPos;

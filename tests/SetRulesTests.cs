@@ -60,6 +60,12 @@ public class SetRulesTests
         Assert.StartsWith("SR", withoutTutorial[6]);
         for (int i = 1; i < withoutTutorial.Count; i++)
             Assert.False(withoutTutorial[i].StartsWith("SR") && withoutTutorial[i] == withoutTutorial[i - 1]);
+
+        // A random group of one set plays that set its CycleCount times.
+        game = TestGame.Launch(fresh: false);
+        SetsParams random = game.singleSets[1].GetComponent<SetsParams>();
+        random.setsArray = new[] { random.setsArray[0] };
+        Assert.Equal(new[] { "SR1", "SR1", "SR1", "SR1", "SO1" }, Recycled(game, 12).Take(5));
     }
 
     [Fact]
