@@ -12,10 +12,12 @@ public class ELNETROUserDefaults
     static public ELNETROUserDefaults standardUserDefaults
     {
         get { 
-            if (_instance == null)
+            if (_instance != null)
             {
-                _instance = new ELNETROUserDefaults();
+                return _instance;
             }
+
+            _instance = new ELNETROUserDefaults();
 
             if (File.Exists(userDefaultsFilePath))
             {

@@ -14,9 +14,15 @@ static class TestGame
     public static MainControllerScript Launch(bool fresh = true)
     {
         if (fresh) File.Delete(SavedFile);
-        foreach (System.Type t in new[] { typeof(ShoppingArray), typeof(TouchEventSystem) })
-            t.GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        foreach (System.Type t in new[] { typeof(ELNETROUserDefaults), typeof(ShoppingArray), typeof(TouchEventSystem) })
+            Forget(t);
         return GameScene.Load();
+    }
+
+    /// <summary>Drops a singleton, so that its next use makes it anew, as at a new launch.</summary>
+    public static void Forget(System.Type singleton)
+    {
+        singleton.GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
     }
 
     public static object Saved(string key) { return ELNETROUserDefaults.standardUserDefaults.objectForKey(key); }

@@ -16,9 +16,14 @@ public class UserDefaultsTests
         defaults.setObjectForKey("shoppingItems", items);
         defaults.synchronize();
 
+        // Set through one call and saved through another, as over an existing file.
+        ELNETROUserDefaults.standardUserDefaults.setObjectForKey("coinsCount", 43);
+        ELNETROUserDefaults.standardUserDefaults.synchronize();
+
+        TestGame.Forget(typeof(ELNETROUserDefaults));
         ELNETROUserDefaults reloaded = ELNETROUserDefaults.standardUserDefaults;
 
-        Assert.Equal(42, (int)reloaded.objectForKey("coinsCount"));
+        Assert.Equal(43, (int)reloaded.objectForKey("coinsCount"));
         Assert.Equal(46000.125, (double)reloaded.objectForKey("nextGiftTime"));
         Assert.False((bool)reloaded.objectForKey("needSingleTutorial"));
         Assert.Equal("a & <b>", (string)reloaded.objectForKey("name"));
