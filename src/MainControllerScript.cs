@@ -1362,8 +1362,8 @@ public class MainControllerScript : MonoBehaviour
         int CoinsTo = CoinsCount - coinsToRollCount;
         StartCoroutine(CoinsTimer(CoinsCount, CoinsTo, 0.0f));
 
-        // Int Range excludes the upper bound, so with N models the result is 0..N-2.
-        int winNum = UnityEngine.Random.Range(0, playerModels.Length - 1);
+        // Int Range excludes the upper bound, so with N models the result is 0..N-1.
+        int winNum = UnityEngine.Random.Range(0, playerModels.Length);
 
         GameObject winModel = playerModels[winNum];
 

@@ -71,6 +71,11 @@ public class GiftAndRollTests
 
         Player.Tap("RollNextButton");
         Assert.Equal("single avatar: model " + (won + 1), TestGame.Label(game.avatarObject));
+
+        // Any model can be drawn, the last one too.
+        bool[] drawn = new bool[GameScene.ModelCount];
+        for (int i = 0; i < 300; i++) { game.Roll(Engine.Find("RollBox")); drawn[game.currentPlayerUnitNum] = true; }
+        Assert.True(drawn[GameScene.ModelCount - 1]);
     }
 
     [Fact]
