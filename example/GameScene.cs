@@ -327,7 +327,7 @@ public static class GameScene
         scroll.touchArea = Box(carousel, 19.2f, 3, 0.2f);
         scroll.selectionAnimator = carousel.AddComponent<Animator>();
         scroll.curve = Curve(0, 1);
-        scroll.cellMagnification = new AnimationCurve(new Keyframe(0.99f, 1), new Keyframe(1, 1.5f));
+        scroll.cellMagnification = new AnimationCurve(new Keyframe(0.9f, 1), new Keyframe(1, 1.5f));
         scroll.cells = Obj("Cells", carousel);
         Material locked = Mat("locked", 0.3f, 0.3f, 0.3f);
         for (int i = 0; i < ModelCount; i++)

@@ -153,6 +153,7 @@ public class GameColorSwapper : MonoBehaviour
 		mainBackDecorMat.Lerp(startDecorMat, finishDecorMat, 1f);
 
 		floorMat.Lerp(startFloorMat, finishFloorMat, 1f);
+		playerMat.SetColor("_LightTint", finishPlayerColor);
 
 		block01Mat.Lerp(startBlock01Mat, finishBlock01Mat, 1f);
 		block02Mat.Lerp(startBlock02Mat, finishBlock02Mat, 1f);

@@ -1317,9 +1317,10 @@ public class MainControllerScript : MonoBehaviour
 
         giftCountText.text = recivedCoins.ToString();
 
-        // The on-screen count runs up to CoinsTo over time, while the stored coinsCount is written
-        // at once below, so the saved value leads the display.
+        // The on-screen count runs up to CoinsTo over time, while the count and the stored
+        // coinsCount take it at once, so they lead the display.
         StartCoroutine(CoinsTimer(CoinsCount, CoinsTo, 2.0f));
+        _coinsCount = CoinsTo;
 
         ELNETROUserDefaults ELNETRODefaults = ELNETROUserDefaults.standardUserDefaults;
         // OADate values are in days, so ONE_HOUR * 3 adds 0.125 days, i.e. 3 hours from now.
@@ -1361,6 +1362,7 @@ public class MainControllerScript : MonoBehaviour
         // CoinsTimer then counts down to that negative value.
         int CoinsTo = CoinsCount - coinsToRollCount;
         StartCoroutine(CoinsTimer(CoinsCount, CoinsTo, 0.0f));
+        _coinsCount = CoinsTo;
 
         // Int Range excludes the upper bound, so with N models the result is 0..N-1.
         int winNum = UnityEngine.Random.Range(0, playerModels.Length);

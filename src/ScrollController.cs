@@ -27,7 +27,7 @@ public class CellMagnifier : MonoBehaviour {
   }
 
   void Update () {
-    curScale = cellMagnification.Evaluate(Mathf.Clamp(maxDistance - Mathf.Abs(Vector3.Distance(scrollController.gameObject.transform.position, transform.parent.position)) / maxDistance, 0, maxDistance) / maxDistance );
+    curScale = cellMagnification.Evaluate(Mathf.Clamp(maxDistance - Mathf.Abs(Vector3.Distance(scrollController.gameObject.transform.position, transform.parent.position)), 0, maxDistance) / maxDistance );
     transform.localScale = new Vector3 (curScale, curScale, 1.0f);
   }
 }

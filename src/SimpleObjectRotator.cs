@@ -21,6 +21,7 @@ public class SimpleObjectRotator : MonoBehaviour {
 
   public void RotateObject(bool _enabled) {
     rotationEnabled = _enabled;
+    StopAllCoroutines();
 
     if (!rotationEnabled) {
       StartCoroutine(RestoreRotation());
