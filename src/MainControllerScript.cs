@@ -1005,38 +1005,38 @@ public class MainControllerScript : MonoBehaviour
         GameObject currentSets = sets[_currentSetsNum];
         GameObject currentSet;
 
-        SetsParams SetParams = currentSets.GetComponent<SetsParams>();
+        SetsParams setsParams = currentSets.GetComponent<SetsParams>();
 
         int currSetPos = 0;
 
         // Random groups pick any member CycleCount times; ordered groups go through setsArray in
         // order once.
-        if (SetParams.Random)
+        if (setsParams.Random)
         {
-            _currentSetLength = SetParams.CycleCount;
-            currSetPos = UnityEngine.Random.Range(0, SetParams.setsArray.Length);
+            _currentSetLength = setsParams.CycleCount;
+            currSetPos = UnityEngine.Random.Range(0, setsParams.setsArray.Length);
 
             // Key for the chosen group and member, used only to avoid picking the same set twice
             // in a row. With group 1 and member 3 it is 1024 + 3 = 1027.
-            int id = (512 << (short)_currentSetsNum) + currSetPos;
+            int id = (512 << _currentSetsNum) + currSetPos;
 
             // A group of one member repeats it.
-            while (setId == id && SetParams.setsArray.Length > 1)
+            while (setId == id && setsParams.setsArray.Length > 1)
             {
-                currSetPos = UnityEngine.Random.Range(0, SetParams.setsArray.Length);
-                id = (512 << (short)_currentSetsNum) + currSetPos;
+                currSetPos = UnityEngine.Random.Range(0, setsParams.setsArray.Length);
+                id = (512 << _currentSetsNum) + currSetPos;
             }
 
             setId = id;
         }
         else
         {
-            _currentSetLength = SetParams.setsArray.Length;
+            _currentSetLength = setsParams.setsArray.Length;
             currSetPos = _currentSetNum;
             setId = -1;
         }
 
-        currentSet = SetParams.setsArray[currSetPos];
+        currentSet = setsParams.setsArray[currSetPos];
 
         currentSet.GetComponent<SetParams>().needChangeColor = false;
 	
