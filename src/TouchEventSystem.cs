@@ -47,9 +47,6 @@ public class TouchEventSystem {
 
   // Bloking/Unblocking members by group
   public bool isEnabledGroups(int group) {
-    bool retBool;
-    int temp = groupsMask & group;
-    retBool = (temp == group);
-    return retBool;
+    return (groupsMask & group) == group;
   }
 }
