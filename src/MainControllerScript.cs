@@ -1305,7 +1305,7 @@ public class MainControllerScript : MonoBehaviour
     {
         // Clears touch group bit 8 so the prize box cannot be tapped again while it opens; this
         // subtraction assumes the bit is currently set.
-        TouchEventSystem.Instance.SetEnabledGroups -= 8;
+        TouchEventSystem.Instance.EnabledGroups -= 8;
         Animator animator = prizeBox.GetComponent<Animator>();
         animator.SetTrigger("open");
 
@@ -1357,7 +1357,7 @@ public class MainControllerScript : MonoBehaviour
     public void Roll(GameObject rollBox)
     {
         // Same touch group bit as in GetGift, cleared so the roll box cannot be started twice.
-        TouchEventSystem.Instance.SetEnabledGroups -= 8;
+        TouchEventSystem.Instance.EnabledGroups -= 8;
         // May go below zero when freeGiftAndRoll opened the roll menu without enough coins;
         // CoinsTimer then counts down to that negative value.
         int CoinsTo = CoinsCount - coinsToRollCount;

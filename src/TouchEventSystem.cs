@@ -36,7 +36,7 @@ public class TouchEventSystem {
     groupsMask = 15;
   }
 
-  public int SetEnabledGroups {
+  public int EnabledGroups {
     get {
       return groupsMask;
     }
