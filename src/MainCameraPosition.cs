@@ -13,10 +13,10 @@ public class MainCameraPosition : MonoBehaviour {
 
 	void Awake()
 	{
-		float cAsp = (float)Screen.height / (float)Screen.width;
+		float cAsp = (float)Screen.height / Screen.width;
 
-		float fppt = (cAsp - asp1x2) / (asp3x4 - asp1x2);
-		transform.localPosition = Vector3.Lerp(pos1x2.transform.position, pos3x4.transform.position, fppt);
+		float aspT = (cAsp - asp1x2) / (asp3x4 - asp1x2);
+		transform.localPosition = Vector3.Lerp(pos1x2.transform.position, pos3x4.transform.position, aspT);
 
 	}
 
