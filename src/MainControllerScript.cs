@@ -149,7 +149,7 @@ public class MainControllerScript : MonoBehaviour
     /// Sorting sets
     /// </summary>
     [ContextMenu("Sort Sets by Name")]
-    void DoSortFrames()
+    void DoSortSets()
     {
         // Editor-only tool that sorts by name, so indices saved as currentModel follow name order.
         System.Array.Sort(singleSets, delegate (GameObject a, GameObject b) {
@@ -182,7 +182,7 @@ public class MainControllerScript : MonoBehaviour
     /// ClearArrays
     /// </summary>
     [ContextMenu("Clear Sets")]
-    void DoClearFrames()
+    void DoClearSets()
     {
         // Editor tool that empties the unit and avatar arrays only; the set arrays and
         // playerModels are left as they are.

@@ -6,7 +6,7 @@ public class SetsParams : MonoBehaviour {
   public int CycleCount;
   public GameObject[] setsArray;
   [ContextMenu ("Sort Sets by Name")]
-  void DoSortFrames () {
+  void DoSortSets () {
     Array.Sort (setsArray, (a, b) => a.name.CompareTo (b.name));
   }
 }
