@@ -96,6 +96,6 @@ public class ModeAndMenuTests
         Assert.Empty(game.singleUnits);
         Assert.Empty(game.doubleAvatars);
         Assert.Equal(3, game.doubleSets.Length);
-        Assert.Equal(20, game.playerModels.Length);
+        Assert.Equal(GameScene.ModelCount, game.playerModels.Length);
     }
 }
